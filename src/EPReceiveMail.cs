@@ -121,6 +121,29 @@ namespace EPPop
 		#endregion
 		
 		#region Constructor
+		static EPReceiveMail()
+		{
+			// The static texts, methods and images must exist before any instance is built: the
+			// instance fields size their event array from eventCount, and Init reads the images
+			// and the header texts.
+			eventCount = 24;
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new EPWEB.clsMethod[MethodCount];
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			TYPENAME = "ReceiveMail";
+			sDesc = "It receives emails from a POP3 mail server. It lists the email headers, downloads and deletes emails, and saves the attached files.";
+			// Blank placeholders for the list icons.
+			DefImg = new Bitmap(16, 16);
+			imgDn = new Bitmap(16, 16);
+			imgDel = new Bitmap(16, 16);
+			imgErr = new Bitmap(16, 16);
+			imgDnErr = new Bitmap(16, 16);
+			initMethodEventNames();
+			initPropertyNames();
+			InitUIRes();
+		}
 		public EPReceiveMail()
 		{
 			Init();
@@ -1085,7 +1108,7 @@ namespace EPPop
 									break;
 							}
 							if(!bCancel)
-								eAllDownloaded.epHandler(this,new EventArgs());
+								eAllDeleted.epHandler(this,new EventArgs());
 							object curVal = this.propDescs[ID_Cursor].objProperty.getCoreValue();
 							if (curVal == null)
 								this.Cursor = Cursors.Default;
@@ -1845,6 +1868,13 @@ namespace EPPop
 					}
 				}
 			}
+		}
+		private void OnMouseDown2(System.Windows.Forms.MouseEventArgs e)
+		{
+			// Remember a box of the drag size centred on the mouse-down point. Dragging starts
+			// when the mouse moves out of it with the left button down.
+			Size dragSize = SystemInformation.DragSize;
+			dragBoxFromMouseDown = new Rectangle(new Point(e.X - (dragSize.Width / 2), e.Y - (dragSize.Height / 2)), dragSize);
 		}
 		protected override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
 		{
