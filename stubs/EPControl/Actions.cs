@@ -104,12 +104,12 @@ namespace EPControl
 	/// <summary>A performer's event: when it fires, the host's listeners hear it and its action list runs.</summary>
 	public class clsEPEvent : IEvent
 	{
-		private int nEventID;
+		public readonly int EventID;
 		private clsTask objTask;
 		public event EventHandler<EPSTDEventArgs> Fired;
 		public clsEPEvent(int eventID)
 		{
-			nEventID = eventID;
+			EventID = eventID;
 		}
 		public clsEPEvent getBaseEvent()
 		{
@@ -121,11 +121,11 @@ namespace EPControl
 		}
 		public void epHandler(object sender, EventArgs e)
 		{
-			EPSTDEventArgs args = new EPSTDEventArgs(nEventID);
+			EPSTDEventArgs args = new EPSTDEventArgs(EventID);
 			if(Fired != null)
 				Fired(sender, args);
 			if(objTask != null)
-				clsTask.OnExecuteTask(objTask, sender, args, nEventID, null);
+				clsTask.OnExecuteTask(objTask, sender, args, EventID, null);
 		}
 	}
 	public class clsEPMouseEvent : clsEPEvent
