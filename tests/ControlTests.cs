@@ -72,7 +72,7 @@ namespace EPPop.Tests
 				EPReceiveMail other = new EPReceiveMail();
 				other.setDefault();
 				h.Form.Controls.Add(other);
-				other.DO(new clsAction(other, other.getMethod(Host.MethodID("BringToFront"))), other, new EPSTDEventArgs(0));
+				other.DO(new clsAction(other, other.getMethod(h.MethodID("BringToFront"))), other, new EPSTDEventArgs(0));
 				Assert.Same(other, h.Form.Controls[0]);
 				h.Set("Z-Order", 5);
 				Assert.Same(h.Ctl, h.Form.Controls[0]);

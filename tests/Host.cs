@@ -32,11 +32,10 @@ namespace EPPop.Tests
 				Ctl.getEventByIndex(i).getBaseEvent().Fired += (s, e) => Fired.Add(Ctl.getEventNameByID(e.EventID));
 			Form.Show();
 		}
-		public static int MethodID(string name)
+		public int MethodID(string name)
 		{
-			EPReceiveMail c = new EPReceiveMail();
-			for(int i = 0; i < c.getMethodCount(); i++)
-				if(c.getMethod(i).MethodName == name)
+			for(int i = 0; i < Ctl.getMethodCount(); i++)
+				if(Ctl.getMethod(i).MethodName == name)
 					return i;
 			throw new ArgumentException(name);
 		}
