@@ -23,7 +23,7 @@ namespace EPControl
 		public void SetZOrders()
 		{
 			List<Control> backToFront = Controls.Cast<Control>().Reverse().ToList();
-			foreach(Control c in backToFront.OrderBy(c => c is IControlAttributes ? ((IControlAttributes)c).ZOrder : 0))
+			foreach(Control c in backToFront.OrderBy(x => x is IControlAttributes ? ((IControlAttributes)x).ZOrder : 0))
 				c.BringToFront();
 		}
 		protected override void OnFormClosing(FormClosingEventArgs e)
