@@ -76,7 +76,6 @@ namespace EPControl
 			catch(Exception ex)
 			{
 				sLastErr = ex.Message;
-				mails.Clear();
 				POP_disconnect();
 				return false;
 			}
