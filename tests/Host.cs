@@ -138,7 +138,9 @@ namespace EPPop.Tests
 				File.WriteAllText(name + "2", "From: Bob <bob@example.org>\r\nTo: tester@example.org\r\nCc: cc@example.org\r\nSubject: Second\r\nDate: Tue, 08 Dec 2026 11:30:00 +0000\r\n"
 					+ "MIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"b1\"\r\n\r\n"
 					+ "--b1\r\nContent-Type: text/plain\r\n\r\nSecond body\r\n"
-					+ "--b1\r\nContent-Type: text/plain\r\nContent-Disposition: attachment; filename=\"note.txt\"\r\n\r\nattached text\r\n--b1--\r\n");
+					+ "--b1\r\nContent-Type: text/plain\r\nContent-Disposition: attachment; filename=\"note.txt\"\r\n\r\nattached text\r\n"
+					+ "--b1\r\nContent-Type: message/rfc822\r\nContent-Disposition: attachment; filename=\"old.eml\"\r\n\r\nSubject: Old\r\n\r\nOld body\r\n"
+					+ "--b1\r\nContent-Type: application/octet-stream\r\nContent-Disposition: attachment\r\n\r\nraw bytes\r\n--b1--\r\n");
 		}
 		public void Dispose()
 		{

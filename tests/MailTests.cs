@@ -87,7 +87,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J5_DownloadFetchesTheSelectedMailAndSavesItsAttachment()
+		public void J5_DownloadFetchesTheSelectedMailAndSavesItsAttachments()
 		{
 			using(Host h = Connected())
 			{
@@ -95,11 +95,13 @@ namespace EPPop.Tests
 				h.Do("Download");
 				Assert.Equal(new[] { "Downloaded", "AllDownloaded" }, h.Events("Download"));
 				Assert.Equal(1, h.Ctl.Items[1].ImageIndex);
-				Assert.Equal("1", h.Ctl.Items[1].SubItems[6].Text);
+				Assert.Equal("3", h.Ctl.Items[1].SubItems[6].Text);
 				Assert.Equal(true, h.Get("MessageOK"));
 				Assert.Equal("Second body", ((string)h.Get("Body")).Trim());
-				Assert.Equal(1, h.Get("FileCount"));
+				Assert.Equal(3, h.Get("FileCount"));
 				Assert.Equal("attached text", File.ReadAllText(server.Dir + "/att/note.txt").Trim());
+				Assert.Matches("^Subject: Old\r?\n\r?\nOld body", File.ReadAllText(server.Dir + "/att/old.eml"));
+				Assert.Equal("raw bytes", File.ReadAllText(server.Dir + "/att/attachment3"));
 			}
 		}
 
@@ -163,7 +165,7 @@ namespace EPPop.Tests
 				h.Do("Select", 1);
 				h.Do("Download");
 				h.Do("AttachedFileNames", performer);
-				Assert.Equal(new object[] { Path.Combine(server.Dir + "/att", "note.txt") }, array.Items);
+				Assert.Equal(new[] { "note.txt", "old.eml", "attachment3" }.Select(f => Path.Combine(server.Dir + "/att", f)), array.Items);
 				h.Do("ClearSelect");
 				h.Do("Select", 0);
 				h.Do("AttachedFileNames", performer);

@@ -144,11 +144,15 @@ namespace EPControl
 				MimeMessage msg = client.GetMessage(i);
 				mail.body = msg.TextBody ?? msg.HtmlBody ?? "";
 				mail.attachments.Clear();
-				foreach(MimePart part in msg.Attachments)
+				foreach(MimeEntity part in msg.Attachments)
 				{
-					string file = Path.Combine(sAttachPath, Path.GetFileName(part.FileName));
+					string name = part.ContentDisposition?.FileName ?? part.ContentType.Name ?? "attachment" + (mail.attachments.Count + 1);
+					string file = Path.Combine(sAttachPath, Path.GetFileName(name));
 					using(FileStream stream = File.Create(file))
-						part.Content.DecodeTo(stream);
+						if(part is MessagePart)
+							((MessagePart)part).Message.WriteTo(stream);
+						else
+							((MimePart)part).Content.DecodeTo(stream);
 					mail.attachments.Add(file);
 				}
 				mail.messageOK = true;
