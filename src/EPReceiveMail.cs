@@ -1385,7 +1385,7 @@ namespace EPPop
 			propDescs[EPPop.EPReceiveMail.ID_Body].bRuntimeReadOnly = true;
 			// Starts at 0. When there is no current mail, the indexer later sets an empty string
 			// instead.
-			propDescs[EPPop.EPReceiveMail.ID_FileCount] = new EPWEB.clsPropertyDesc(20, false, 0);
+			propDescs[EPPop.EPReceiveMail.ID_FileCount] = new EPWEB.clsPropertyDesc(29, false, 0);
 			propDescs[EPPop.EPReceiveMail.ID_FileCount].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_FileCount].bRuntimeReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_DblAct] = new EPWEB.clsPropBoolDesc(30, false, true);
