@@ -278,10 +278,10 @@ namespace EPPop
 				// Host, user, password and attachment path are re-read from their properties right
 				// before connecting, so the latest values apply. Port and timeout are not re-read
 				// here and come only from OnPropertyChange.
-				objPOP.m_sHost = EPWEB.clsProperty.ToString(propDescs[10].objProperty.getCoreValue());
-				objPOP.m_sUser = EPWEB.clsProperty.ToString(propDescs[12].objProperty.getCoreValue());
-				objPOP.m_sPassword = EPWEB.clsProperty.ToString(propDescs[13].objProperty.getCoreValue());
-				objPOP.POP_SetAttachPath(EPWEB.clsProperty.ToString(propDescs[14].objProperty.getCoreValue()));
+				objPOP.m_sHost = EPWEB.clsProperty.ToString(propDescs[ID_ServerName].objProperty.getCoreValue());
+				objPOP.m_sUser = EPWEB.clsProperty.ToString(propDescs[ID_UserName].objProperty.getCoreValue());
+				objPOP.m_sPassword = EPWEB.clsProperty.ToString(propDescs[ID_Password].objProperty.getCoreValue());
+				objPOP.POP_SetAttachPath(EPWEB.clsProperty.ToString(propDescs[ID_AttachPath].objProperty.getCoreValue()));
 				if(objPOP.POP_connect())
 				{
 					int nImageInd;
@@ -474,7 +474,7 @@ namespace EPPop
 		{
 			get
 			{
-				object objName = this[0].objProperty.getCoreValue();
+				object objName = this[ID_Name].objProperty.getCoreValue();
 				if(objName==null)
 					return "";
 				return objName.ToString();
@@ -482,7 +482,7 @@ namespace EPPop
 			set
 			{
 				// Renaming marks the control as changed, so the designer saves the new name.
-				this[0].objProperty.setProperty(value);
+				this[ID_Name].objProperty.setProperty(value);
 				EPWEB.IProperties objProps = this as EPWEB.IProperties;
 				objProps.Changed = true;
 			}
@@ -857,7 +857,7 @@ namespace EPPop
 			string sName = this.InstanceName;
 			// Writes the current name back through setProperty, so the stored descriptor holds the
 			// same value the name getter returned.
-			this[0].objProperty.setProperty(sName);
+			this[ID_Name].objProperty.setProperty(sName);
 			bLoaded = true;
 		}
 		public DialogResult SetActionParameters(EPWEB.clsMethod Method, EPWEB.clsAction objAct)
@@ -1322,88 +1322,88 @@ namespace EPPop
 		private void initPropertyTypes()
 		{
 			// Init default property types
-			propDescs[EPPop.EPReceiveMail.ID_Name] = new EPWEB.clsPropertyDesc(0, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_Name] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Name, false, "");
 			// The name can be changed only in the designer.
 			propDescs[EPPop.EPReceiveMail.ID_Name].bRuntimeReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_Name].nAttributes = 1;
-			propDescs[EPPop.EPReceiveMail.ID_Left] = new EPWEB.clsPropertyDesc(1, true, 0);
-			propDescs[EPPop.EPReceiveMail.ID_Top] = new EPWEB.clsPropertyDesc(2, true, 0);
-			propDescs[EPPop.EPReceiveMail.ID_Width] = new EPWEB.clsPropertyDesc(3, true, 100);
-			propDescs[EPPop.EPReceiveMail.ID_Height] = new EPWEB.clsPropertyDesc(4, true, 100);
-			propDescs[EPPop.EPReceiveMail.ID_Visible] = new EPWEB.clsPropBoolDesc(5, true, true);
-			propDescs[EPPop.EPReceiveMail.ID_Enabled] = new EPWEB.clsPropBoolDesc(6, true, true);
-			propDescs[EPPop.EPReceiveMail.ID_TabOrder] = new EPWEB.clsPropertyDesc(7, true, 0);
-			propDescs[EPPop.EPReceiveMail.ID_Cursor] = new EPWEB.clsPropCursorDesc(8, true, new EPWEB.EPCursor());
-			propDescs[EPPop.EPReceiveMail.ID_Port] = new EPWEB.clsPropertyDesc(9, false, 110);
-			propDescs[EPPop.EPReceiveMail.ID_ServerName] = new EPWEB.clsPropRunData1Desc(10, false, "");
-			propDescs[EPPop.EPReceiveMail.ID_Timeout] = new EPWEB.clsPropertyDesc(11, false, 60);
-			propDescs[EPPop.EPReceiveMail.ID_UserName] = new EPWEB.clsPropRunData1Desc(12, false, "");
-			propDescs[EPPop.EPReceiveMail.ID_Password] = new EPWEB.clsPropRunData1Desc(13, false, "");
-			propDescs[EPPop.EPReceiveMail.ID_AttachPath] = new EPWEB.clsPropRunData1Desc(14, false, "");
-			propDescs[EPPop.EPReceiveMail.ID_CurIndex] = new EPWEB.clsPropertyDesc(15, false, "");
-			propDescs[EPPop.EPReceiveMail.ID_MultiSel] = new EPWEB.clsPropBoolDesc(16, false, true);
-			propDescs[EPPop.EPReceiveMail.ID_SelCount] = new EPWEB.clsPropertyDesc(17, false, 0);
+			propDescs[EPPop.EPReceiveMail.ID_Left] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Left, true, 0);
+			propDescs[EPPop.EPReceiveMail.ID_Top] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Top, true, 0);
+			propDescs[EPPop.EPReceiveMail.ID_Width] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Width, true, 100);
+			propDescs[EPPop.EPReceiveMail.ID_Height] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Height, true, 100);
+			propDescs[EPPop.EPReceiveMail.ID_Visible] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_Visible, true, true);
+			propDescs[EPPop.EPReceiveMail.ID_Enabled] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_Enabled, true, true);
+			propDescs[EPPop.EPReceiveMail.ID_TabOrder] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_TabOrder, true, 0);
+			propDescs[EPPop.EPReceiveMail.ID_Cursor] = new EPWEB.clsPropCursorDesc(EPPop.EPReceiveMail.ID_Cursor, true, new EPWEB.EPCursor());
+			propDescs[EPPop.EPReceiveMail.ID_Port] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Port, false, 110);
+			propDescs[EPPop.EPReceiveMail.ID_ServerName] = new EPWEB.clsPropRunData1Desc(EPPop.EPReceiveMail.ID_ServerName, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_Timeout] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Timeout, false, 60);
+			propDescs[EPPop.EPReceiveMail.ID_UserName] = new EPWEB.clsPropRunData1Desc(EPPop.EPReceiveMail.ID_UserName, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_Password] = new EPWEB.clsPropRunData1Desc(EPPop.EPReceiveMail.ID_Password, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_AttachPath] = new EPWEB.clsPropRunData1Desc(EPPop.EPReceiveMail.ID_AttachPath, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_CurIndex] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_CurIndex, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_MultiSel] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_MultiSel, false, true);
+			propDescs[EPPop.EPReceiveMail.ID_SelCount] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_SelCount, false, 0);
 			propDescs[EPPop.EPReceiveMail.ID_SelCount].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_SelCount].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_ItemCount] = new EPWEB.clsPropertyDesc(18, false, 0);
+			propDescs[EPPop.EPReceiveMail.ID_ItemCount] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_ItemCount, false, 0);
 			propDescs[EPPop.EPReceiveMail.ID_ItemCount].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_ItemCount].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_Connected] = new EPWEB.clsPropBoolDesc(19, false, false);
+			propDescs[EPPop.EPReceiveMail.ID_Connected] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_Connected, false, false);
 			propDescs[EPPop.EPReceiveMail.ID_Connected].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_Connected].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_LastError] = new EPWEB.clsPropertyDesc(20, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_LastError] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_LastError, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_LastError].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_LastError].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_Subject] = new EPWEB.clsPropertyDesc(21, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_Subject] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Subject, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_Subject].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_Subject].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_From] = new EPWEB.clsPropertyDesc(22, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_From] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_From, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_From].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_From].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_To] = new EPWEB.clsPropertyDesc(23, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_To] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_To, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_To].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_To].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_Cc] = new EPWEB.clsPropertyDesc(39, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_Cc] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Cc, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_Cc].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_Cc].bRuntimeReadOnly = true;
 			// The default time is taken when the instance is built. It is only a placeholder until
 			// a mail is current.
-			propDescs[EPPop.EPReceiveMail.ID_MsgTime] = new EPWEB.clsPropertyDesc(24, false, DateTime.Now);
+			propDescs[EPPop.EPReceiveMail.ID_MsgTime] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_MsgTime, false, DateTime.Now);
 			propDescs[EPPop.EPReceiveMail.ID_MsgTime].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_MsgTime].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_HeaderOK] = new EPWEB.clsPropBoolDesc(25, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_HeaderOK] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_HeaderOK, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_HeaderOK].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_HeaderOK].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_MsgOK] = new EPWEB.clsPropBoolDesc(26, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_MsgOK] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_MsgOK, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_MsgOK].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_MsgOK].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_MsgDeleted] = new EPWEB.clsPropBoolDesc(27, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_MsgDeleted] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_MsgDeleted, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_MsgDeleted].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_MsgDeleted].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_Body] = new EPWEB.clsPropertyDesc(28, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_Body] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_Body, false, "");
 			propDescs[EPPop.EPReceiveMail.ID_Body].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_Body].bRuntimeReadOnly = true;
 			// Starts at 0. When there is no current mail, the indexer later sets an empty string
 			// instead.
-			propDescs[EPPop.EPReceiveMail.ID_FileCount] = new EPWEB.clsPropertyDesc(29, false, 0);
+			propDescs[EPPop.EPReceiveMail.ID_FileCount] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_FileCount, false, 0);
 			propDescs[EPPop.EPReceiveMail.ID_FileCount].bReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_FileCount].bRuntimeReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_DblAct] = new EPWEB.clsPropBoolDesc(30, false, true);
-			propDescs[EPPop.EPReceiveMail.ID_ClearItems] = new EPWEB.clsPropBoolDesc(31, false, true);
-			propDescs[EPPop.EPReceiveMail.ID_AllowDrop] = new EPWEB.clsPropBoolDesc(32, false, false);
-			propDescs[EPPop.EPReceiveMail.ID_DropTypes] = new EPWEB.PropDropTypesDesc(33, false, null);
-			propDescs[EPPop.EPReceiveMail.ID_DropData] = new EPWEB.PropDropDataDesc(34, false, null);
+			propDescs[EPPop.EPReceiveMail.ID_DblAct] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_DblAct, false, true);
+			propDescs[EPPop.EPReceiveMail.ID_ClearItems] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_ClearItems, false, true);
+			propDescs[EPPop.EPReceiveMail.ID_AllowDrop] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_AllowDrop, false, false);
+			propDescs[EPPop.EPReceiveMail.ID_DropTypes] = new EPWEB.PropDropTypesDesc(EPPop.EPReceiveMail.ID_DropTypes, false, null);
+			propDescs[EPPop.EPReceiveMail.ID_DropData] = new EPWEB.PropDropDataDesc(EPPop.EPReceiveMail.ID_DropData, false, null);
 			propDescs[EPPop.EPReceiveMail.ID_DropData].bRuntimeReadOnly = true;
 			propDescs[EPPop.EPReceiveMail.ID_DropData].bReadOnly = true;
-			propDescs[EPPop.EPReceiveMail.ID_AllowDrag] = new EPWEB.clsPropBoolDesc(35, false, false);
-			propDescs[EPPop.EPReceiveMail.ID_DragCursor] = new EPWEB.clsPropFileDesc(36, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_AllowDrag] = new EPWEB.clsPropBoolDesc(EPPop.EPReceiveMail.ID_AllowDrag, false, false);
+			propDescs[EPPop.EPReceiveMail.ID_DragCursor] = new EPWEB.clsPropFileDesc(EPPop.EPReceiveMail.ID_DragCursor, false, "");
 			((EPWEB.clsPropFileDesc)propDescs[EPPop.EPReceiveMail.ID_DragCursor]).sTitle = "Select drag cursor";
 			((EPWEB.clsPropFileDesc)propDescs[EPPop.EPReceiveMail.ID_DragCursor]).sFilter = "Cursor|*.cur";
-			propDescs[EPPop.EPReceiveMail.ID_NoDropCurs] = new EPWEB.clsPropFileDesc(37, false, "");
+			propDescs[EPPop.EPReceiveMail.ID_NoDropCurs] = new EPWEB.clsPropFileDesc(EPPop.EPReceiveMail.ID_NoDropCurs, false, "");
 			((EPWEB.clsPropFileDesc)propDescs[EPPop.EPReceiveMail.ID_NoDropCurs]).sTitle = "Select no-drop cursor";
 			((EPWEB.clsPropFileDesc)propDescs[EPPop.EPReceiveMail.ID_NoDropCurs]).sFilter = "Cursor|*.cur";
-			propDescs[EPPop.EPReceiveMail.ID_ZOrder] = new EPWEB.clsPropertyDesc(38, false, 0);
-			propDescs[EPPop.EPReceiveMail.ID_Dock] = new EPWEB.PropDockStyleDesc(40, false, DockStyle.None);
+			propDescs[EPPop.EPReceiveMail.ID_ZOrder] = new EPWEB.clsPropertyDesc(EPPop.EPReceiveMail.ID_ZOrder, false, 0);
+			propDescs[EPPop.EPReceiveMail.ID_Dock] = new EPWEB.PropDockStyleDesc(EPPop.EPReceiveMail.ID_Dock, false, DockStyle.None);
 			EPWEB.clsProperty.AssignOwner(this);
 		}
 
