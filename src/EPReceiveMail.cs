@@ -375,7 +375,7 @@ namespace EPPop
 		/// The array length comes from the static eventCount when the instance is constructed. If
 		/// eventCount is still zero at that moment, the index assignments in initEvents throw.
 		/// </summary>
-		private EPWEB.IEvent[] EPevents = new EPWEB.IEvent[(int)eventCount];
+		private EPWEB.IEvent[] EPevents = new EPWEB.IEvent[eventCount];
 		private EPWEB.clsEPMouseEvent eMouseDown = new EPWEB.clsEPMouseEvent(0);
 		private EPWEB.clsEPMouseEvent eMouseMove = new EPWEB.clsEPMouseEvent(1);
 		private EPWEB.clsEPMouseEvent eMouseUp = new EPWEB.clsEPMouseEvent(2);
@@ -483,8 +483,7 @@ namespace EPPop
 			{
 				// Renaming marks the control as changed, so the designer saves the new name.
 				this[ID_Name].objProperty.setProperty(value);
-				EPWEB.IProperties objProps = this as EPWEB.IProperties;
-				objProps.Changed = true;
+				Changed = true;
 			}
 		}
 		#endregion
@@ -854,10 +853,9 @@ namespace EPPop
 		}
 		public void setDefault()
 		{
-			string sName = this.InstanceName;
 			// Writes the current name back through setProperty, so the stored descriptor holds the
 			// same value the name getter returned.
-			this[ID_Name].objProperty.setProperty(sName);
+			this[ID_Name].objProperty.setProperty(this.InstanceName);
 			bLoaded = true;
 		}
 		public DialogResult SetActionParameters(EPWEB.clsMethod Method, EPWEB.clsAction objAct)
@@ -876,7 +874,7 @@ namespace EPPop
 		}
 		public int getEventCount()
 		{
-			return (int)EPPop.EPReceiveMail.eventCount;
+			return EPPop.EPReceiveMail.eventCount;
 		}
 		public EPWEB.IEvent getEventByID(int eventID)
 		{
@@ -981,8 +979,7 @@ namespace EPPop
 									// Sub-item 6 is the attachment count column. It is refreshed
 									// because the count can change once the full message is
 									// downloaded.
-									System.Windows.Forms.ListViewItem.ListViewSubItem item = this.SelectedItems[i].SubItems[6];
-									item.Text = objPOP.RCV_AttachmentCount(this.nCurMailIndex).ToString();
+									this.SelectedItems[i].SubItems[6].Text = objPOP.RCV_AttachmentCount(this.nCurMailIndex).ToString();
 									eDownloaded.epHandler(this,new EventArgs());
 								}
 								else
@@ -1037,8 +1034,7 @@ namespace EPPop
 									if(this.objPOP.POP_downloadMail(this.nCurMailIndex))
 									{
 										this.Items[i].ImageIndex = IMG_GOTMAIL;
-										System.Windows.Forms.ListViewItem.ListViewSubItem item = this.Items[i].SubItems[6];
-										item.Text = objPOP.RCV_AttachmentCount(i).ToString();
+										this.Items[i].SubItems[6].Text = objPOP.RCV_AttachmentCount(i).ToString();
 										this.eDownloaded.epHandler(this,new EventArgs());
 									}
 									else
@@ -1884,7 +1880,6 @@ namespace EPPop
 		}
 		protected bool GotDragData(System.Windows.Forms.DragEventArgs e, bool drop)
 		{
-			bool bRes=false;
 			EPWEB.DropTypes dropTypes = EPWEB.PropDropTypes.ToDropTypes(this.propDescs[EPPop.EPReceiveMail.ID_DropTypes].objProperty.getCoreValue());
 			//while the data type might be accepted, the containt might not be accepted.
 			if(dropTypes.Count>0)
@@ -2012,7 +2007,7 @@ namespace EPPop
 					}//for(int i=0; i<fNames.Length; i++)
 				}
 			}//if(dropTypes.Count>0)	//if the performer is configured to accept dropping
-			return bRes;
+			return false;
 		}
 
 		bool bDragEnter=false;
