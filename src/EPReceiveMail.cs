@@ -348,7 +348,7 @@ namespace EPPop
 			// Clicks on empty space keep the previous current index.
 			if(item!=null)
 				nCurMailIndex = item.Index;
-			OnMouseDown2(e);
+			SetDragBoxFromMouseDown(e);
 		}
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
@@ -1785,7 +1785,7 @@ namespace EPPop
 		#region Drag
 		protected override void OnGiveFeedback(GiveFeedbackEventArgs e)
 		{
-			if(bUsecustomerCursor)
+			if(bUseCustomCursor)
 			{
 				e.UseDefaultCursors = false;
 				// The custom normal cursor is shown only when a move is allowed. Any other effect
@@ -1804,7 +1804,7 @@ namespace EPPop
 		Rectangle dragBoxFromMouseDown = Rectangle.Empty;
 		Cursor MyNoDropCursor = null;
 		Cursor MyNormalCursor = null;
-		bool bUsecustomerCursor = true;
+		bool bUseCustomCursor = true;
 		private Point screenOffset;
 		protected override void OnMouseMove(System.Windows.Forms.MouseEventArgs e)
 		{
@@ -1830,11 +1830,11 @@ namespace EPPop
 									// finally still starts the drag.
 									MyNormalCursor = new System.Windows.Forms.Cursor(EPControl.clsProperty.ToString(this.propDescs[EPPop.EPReceiveMail.ID_DragCursor].objProperty.getCoreValue()));
 									MyNoDropCursor = new System.Windows.Forms.Cursor(EPControl.clsProperty.ToString(this.propDescs[EPPop.EPReceiveMail.ID_NoDropCurs].objProperty.getCoreValue()));
-									bUsecustomerCursor = true;
+									bUseCustomCursor = true;
 								}
 								catch
 								{
-									bUsecustomerCursor = false;
+									bUseCustomCursor = false;
 								}
 							}
 							finally
@@ -1865,7 +1865,7 @@ namespace EPPop
 				}
 			}
 		}
-		private void OnMouseDown2(System.Windows.Forms.MouseEventArgs e)
+		private void SetDragBoxFromMouseDown(System.Windows.Forms.MouseEventArgs e)
 		{
 			// Remember a box of the drag size centred on the mouse-down point. Dragging starts
 			// when the mouse moves out of it with the left button down.
