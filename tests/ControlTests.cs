@@ -79,9 +79,9 @@ namespace EPPop.Tests
 			}
 		}
 
-		private static DragEventArgs Drag(object format, object data)
+		private static DragEventArgs Drag(string format, object data)
 		{
-			return new DragEventArgs(new DataObject((string)format, data), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+			return new DragEventArgs(new DataObject(format, data), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
 		}
 
 		[Fact]
