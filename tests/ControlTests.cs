@@ -10,7 +10,7 @@ namespace EPPop.Tests
 	public class ControlTests
 	{
 		[Fact]
-		public void J1_BuildsItsColumnsAndGivesTheDesignerItsTexts()
+		public void BuildsItsColumnsAndGivesTheDesignerItsTexts()
 		{
 			using(Host h = new Host())
 			{
@@ -36,7 +36,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J2_SetPropertyChangesTheControlAndLivePropertiesAreReadFromIt()
+		public void SetPropertyChangesTheControlAndLivePropertiesAreReadFromIt()
 		{
 			using(Host h = new Host())
 			{
@@ -65,7 +65,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J14_BringToFrontAndZOrderOrderTheControls()
+		public void BringToFrontAndZOrderOrderTheControls()
 		{
 			using(Host h = new Host())
 			{
@@ -85,7 +85,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J15_DropsAreAcceptedOnlyForTheirDropTypes()
+		public void DropsAreAcceptedOnlyForTheirDropTypes()
 		{
 			TestMail c = new TestMail();
 			using(Host h = new Host(c))
@@ -119,7 +119,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J16_SavesAndLoadsItsPropertiesAndColumnWidths()
+		public void SavesAndLoadsItsPropertiesAndColumnWidths()
 		{
 			MemoryStream ms = new MemoryStream();
 			using(Host h = new Host())
@@ -140,7 +140,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J17_ActionsAssignedToMouseAndKeyEventsRun()
+		public void ActionsAssignedToMouseAndKeyEventsRun()
 		{
 			TestMail c = new TestMail();
 			using(Host h = new Host(c))

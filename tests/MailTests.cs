@@ -31,7 +31,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J3_ConnectListsAHeaderRowPerMailAndReconnects()
+		public void ConnectListsAHeaderRowPerMailAndReconnects()
 		{
 			using(Host h = Connected())
 			{
@@ -49,7 +49,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J3_AWrongPasswordRaisesConnectFailedAndLastErrorSaysWhy()
+		public void AWrongPasswordRaisesConnectFailedAndLastErrorSaysWhy()
 		{
 			using(Host h = Connected(null, "wrong"))
 			{
@@ -61,7 +61,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J4_SelectMakesAMailCurrentAndAnIndexOutsideIsIgnored()
+		public void SelectMakesAMailCurrentAndAnIndexOutsideIsIgnored()
 		{
 			using(Host h = Connected())
 			{
@@ -87,7 +87,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J5_DownloadFetchesTheSelectedMailAndSavesItsAttachments()
+		public void DownloadFetchesTheSelectedMailAndSavesItsAttachments()
 		{
 			using(Host h = Connected())
 			{
@@ -121,7 +121,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J6_DownloadAllFetchesEveryMailAndAnEmptyListCompletesAtOnce()
+		public void DownloadAllFetchesEveryMailAndAnEmptyListCompletesAtOnce()
 		{
 			using(Host h = Connected())
 			{
@@ -138,7 +138,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J7_DoubleClickOnARowDownloadsThatMailWhenDoubleClickActIsTrue()
+		public void DoubleClickOnARowDownloadsThatMailWhenDoubleClickActIsTrue()
 		{
 			TestMail c = new TestMail();
 			using(Host h = Connected(c))
@@ -156,7 +156,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J8_AttachedFileNamesFillsTheArrayPerformer()
+		public void AttachedFileNamesFillsTheArrayPerformer()
 		{
 			using(Host h = Connected())
 			{
@@ -174,7 +174,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J9_DeletedMailsAreGoneOnceDisconnected()
+		public void DeletedMailsAreGoneOnceDisconnected()
 		{
 			using(Host h = Connected())
 			{
@@ -196,7 +196,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J10_CancelStopsDownloadAllAfterTheCurrentMail()
+		public void CancelStopsDownloadAllAfterTheCurrentMail()
 		{
 			using(Host h = Connected())
 			{
@@ -210,7 +210,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J11_DisconnectKeepsOrClearsTheRowsAndClosingTheFormDisconnects()
+		public void DisconnectKeepsOrClearsTheRowsAndClosingTheFormDisconnects()
 		{
 			using(Host h = Connected())
 			{
@@ -230,7 +230,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J12_BatchExecuteRunsTheActionsForEachRowAlone()
+		public void BatchExecuteRunsTheActionsForEachRowAlone()
 		{
 			using(Host h = Connected())
 			{
@@ -241,7 +241,7 @@ namespace EPPop.Tests
 		}
 
 		[Fact]
-		public void J13_AssignActionsRunsTheActionsWhenTheEventFires()
+		public void AssignActionsRunsTheActionsWhenTheEventFires()
 		{
 			using(Host h = Connected())
 			{
